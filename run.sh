@@ -17,7 +17,7 @@ mariadbd --no-defaults --datadir=$RUN/db --socket=$RUN/db.sock --bind-address=12
 trap stop EXIT
 trap exit INT TERM
 until $DB -e "select 1" >/dev/null 2>&1; do sleep 1; done
-$DB -e "create database if not exists pos; create user if not exists pos@'127.0.0.1' identified by 'pos';
+$DB -e "create database if not exists pos character set utf8mb4; create user if not exists pos@'127.0.0.1' identified by 'pos';
   grant all on pos.* to pos@'127.0.0.1';"
 $DB pos < src/_project/App_Data/schema.sql
 fastcgi-mono-server4 /applications=/:$ROOT/src/_project/ /socket=tcp:127.0.0.1:9000 >$RUN/fastcgi.log 2>&1 & PIDS="$PIDS $!"

@@ -293,11 +293,11 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         lblRecord.Visible = true;
         if (lang == 2)
         {
-            lblRecord.Text = "ค้นพบทั้งหมด " + Dtable.Rows.Count.ToString() + " แถว   / " + (Dtable.Rows.Count / 100).ToString() + "หน้า";
+            lblRecord.Text = "ค้นพบทั้งหมด " + Dtable.Rows.Count.ToString() + " แถว   / " + ((Dtable.Rows.Count + 99) / 100).ToString() + "หน้า";
         }
         else
         {
-            lblRecord.Text = "Find " + Dtable.Rows.Count.ToString() + " Rows   / " + (Dtable.Rows.Count / 100).ToString() + "Pages";
+            lblRecord.Text = "Find " + Dtable.Rows.Count.ToString() + " Rows   / " + ((Dtable.Rows.Count + 99) / 100).ToString() + "Pages";
         }
 
         gvMember.DataSource = Dtable;
