@@ -13,11 +13,11 @@ dotnet build stubs/POSMySQL -c Release -v q -nologo
 mkdir -p $RUN
 [ -d $RUN/db ] || mariadb-install-db --no-defaults --datadir=$RUN/db --user=root >/dev/null
 mariadbd --no-defaults --datadir=$RUN/db --socket=$RUN/db.sock --bind-address=127.0.0.1 --port=3307 \
-  --lower-case-table-names=1 --user=root --log-error=$RUN/db.log & PIDS=$!
+  --lower-case-table-names=1 --character-set-server=utf8mb4 --user=root --log-error=$RUN/db.log & PIDS=$!
 trap stop EXIT
 trap exit INT TERM
 until $DB -e "select 1" >/dev/null 2>&1; do sleep 1; done
-$DB -e "create database if not exists pos character set utf8mb4; create user if not exists pos@'127.0.0.1' identified by 'pos';
+$DB -e "create database if not exists pos; create user if not exists pos@'127.0.0.1' identified by 'pos';
   grant all on pos.* to pos@'127.0.0.1';"
 $DB pos < src/_project/App_Data/schema.sql
 fastcgi-mono-server4 /applications=/:$ROOT/src/_project/ /socket=tcp:127.0.0.1:9000 >$RUN/fastcgi.log 2>&1 & PIDS="$PIDS $!"
