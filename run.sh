@@ -16,13 +16,13 @@ mariadbd --no-defaults --datadir=$RUN/db --socket=$RUN/db.sock --bind-address=12
   --lower-case-table-names=1 --character-set-server=utf8mb4 --user=root --log-error=$RUN/db.log & PIDS=$!
 trap stop EXIT
 trap exit INT TERM
-until $DB -e "select 1" >/dev/null 2>&1; do sleep 1; done
+until $DB -e "select 1" >/dev/null 2>&1; do kill -0 $PIDS; sleep 1; done
 $DB -e "create database if not exists pos; create user if not exists pos@'127.0.0.1' identified by 'pos';
   grant all on pos.* to pos@'127.0.0.1';"
 $DB pos < src/_project/App_Data/schema.sql
 fastcgi-mono-server4 /applications=/:$ROOT/src/_project/ /socket=tcp:127.0.0.1:9000 >$RUN/fastcgi.log 2>&1 & PIDS="$PIDS $!"
 nginx -p $RUN -c $ROOT/nginx.conf -g "daemon off;" & PIDS="$PIDS $!"
-until curl -sf -o /dev/null $PAGE; do sleep 1; done
+while [[ $(curl -s -o /dev/null -w "%{http_code}" $PAGE) =~ 000|502 ]]; do sleep 1; done
 if [ "$1" = test ]; then
   dotnet test tests
 else
