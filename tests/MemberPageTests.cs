@@ -50,12 +50,18 @@ public class MemberPageTests
 
     static string Count(string html) => Regex.Match(html, "lblRecord\">([^<]*)").Groups[1].Value;
 
+    // The strings that a browser passes from a javascript: link: the attribute decoded, then the URL, then the script.
+    static string[] Args(string html, string function) =>
+        Regex.Matches(Uri.UnescapeDataString(WebUtility.HtmlDecode(Regex.Match(html, function + @"\([^""]*\)""").Value)), @"'((?:\\.|[^'\\])*)'")
+            .Select(m => Regex.Unescape(m.Groups[1].Value)).ToArray();
+
     [Fact]
     public void ListShowsMembersNotDeleted()
     {
         Member(1, 1, "M001", "สมชาย", "Jaidee");
         Member(2, 2, "M002", "Anna", "Smith", activated: 0);
         Member(3, 1, "M003", "Gone", "Away", deleted: 1);
+        Member(4, 2, "M004", "O''Brien", "Smith & \"Sons\" <Co>");
         Sql("update members set MemberBirthDay = '1990-05-31' where MemberID = 1; insert into rewardpointsummary values (1, 120)");
 
         var html = Get();
@@ -63,12 +69,16 @@ public class MemberPageTests
         Assert.Contains("ระบบจัดการสมาชิก", html);
         Assert.Contains("<option value=\"1\">Gold</option>", html);
         Assert.DoesNotContain(">Old<", html);
-        Assert.Equal(new[] { "M002", "M001" }, Codes(html));
+        Assert.Equal(new[] { "M002", "M004", "M001" }, Codes(html));
         Assert.Contains("<td>120</td><td>31-05-1990</td>", Row(html, "M001"));
         Assert.Contains("ShowProfile('1')\">สมชาย     Jaidee</a>", Row(html, "M001"));
         Assert.Contains("checkbl.gif", Row(html, "M001"));
         Assert.Contains("crossbl.gif", Row(html, "M002"));
-        Assert.Equal("ค้นพบทั้งหมด 2 แถว   / 1หน้า", Count(html));
+        Assert.Equal("ค้นพบทั้งหมด 3 แถว   / 1หน้า", Count(html));
+        var name = "O'Brien     Smith & \"Sons\" <Co>";
+        Assert.Equal(name, WebUtility.HtmlDecode(Regex.Match(Row(html, "M004"), @"ShowProfile\('4'\)"">([^<]*)</a>").Groups[1].Value));
+        Assert.Equal(new[] { "4", name }, Args(Row(html, "M004"), "ChangStatusMember"));
+        Assert.Equal(new[] { "4", name }, Args(Row(html, "M004"), "DeleteProfile"));
     }
 
     [Fact]
@@ -109,13 +119,21 @@ public class MemberPageTests
     {
         Member(1, 1, "M001", "Other", "One");
         Sql("insert into members (MemberGroupID, MemberCode, MemberFirstName, MemberLastName) " +
-            "select 1, concat('M', 1000 + seq), 'Page', 1000 + seq from seq_1_to_105");
+            "select 1, concat('M', 1000 + seq), 'Page', 1000 + seq from seq_1_to_105 union all " +
+            "select 1, concat('M', 2000 + seq, '_DUP'), 'Page', 2000 + seq from seq_1_to_3");
         var first = Post(Get(), "txtMemberName=Page&bntSearch=x");
 
         var second = Post(first, "txtMemberName=Page&__EVENTTARGET=gvMember&__EVENTARGUMENT=Page$2");
 
-        Assert.Equal("ค้นพบทั้งหมด 105 แถว   / 2หน้า", Count(second));
-        Assert.Equal(new[] { "M1101", "M1102", "M1103", "M1104", "M1105" }, Codes(second));
+        Assert.Equal("ค้นพบทั้งหมด 108 แถว   / 2หน้า", Count(second));
+        Assert.Equal(new[] { "M1101", "M1102", "M1103", "M1104", "M1105", "M2001_DUP", "M2002_DUP", "M2003_DUP" }, Codes(second));
+
+        var normal = Post(first, "txtMemberName=Page&cbListStatus$0=1&__EVENTTARGET=cbListStatus$1");
+        var normalSecond = Post(normal, "txtMemberName=Page&cbListStatus$0=1&__EVENTTARGET=gvMember&__EVENTARGUMENT=Page$2");
+
+        Assert.Equal("ค้นพบทั้งหมด 105 แถว   / 2หน้า", Count(normalSecond));
+        Assert.Equal(new[] { "M1101", "M1102", "M1103", "M1104", "M1105" }, Codes(normalSecond));
+        Assert.DoesNotContain("checked", Regex.Match(normalSecond, "<input[^>]*cbListStatus_1[^>]*>").Value);
     }
 
     [Fact]
@@ -144,12 +162,12 @@ public class MemberPageTests
     [Fact]
     public void MergeLinkNeedsPermission30015()
     {
-        Member(1, 1, "M001", "Somchai", "Jaidee");
+        Member(1, 1, "M''001", "Somchai", "Jaidee");
         Sql("insert into staffs values (1, 5); insert into staffpermission values (5, 30014)");
         Assert.DoesNotContain("MergePoint('1'", Get());
 
         Sql("insert into staffpermission values (5, 30015)");
-        Assert.Contains("MergePoint('1','M001')", Get());
+        Assert.Equal(new[] { "1", "M'001" }, Args(Get(), "MergePoint"));
     }
 
     [Fact]
@@ -157,7 +175,7 @@ public class MemberPageTests
     {
         Member(1, 1, "M001", "Somchai", "Jaidee");
 
-        Assert.Contains("alert('ไม่สามารถทำการบันทึกได้", Get("?EditStatus=1"));
+        Assert.Matches(@"alert\('ไม่สามารถทำการบันทึกได้You have an error(\\.|[^'\\\r\n])*'\);", Get("?EditStatus=1"));
         Assert.Equal("1", Sql("select Activated from members where MemberID = 1").ToString());
     }
 }

@@ -127,11 +127,11 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         {
             if (lang == 2)
             {
-                script = "alert('ไม่สามารถทำการบันทึกได้" + ex.Message + "');";
+                script = "alert('ไม่สามารถทำการบันทึกได้" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');";
             }
             else
             {
-                script = "alert('Error " + ex.Message + "');";
+                script = "alert('Error " + HttpUtility.JavaScriptStringEncode(ex.Message) + "');";
             }
         }
     }
@@ -190,6 +190,14 @@ public partial class Members_MemberDetail : System.Web.UI.Page
             cresult = false;
         }
         return cresult;
+    }
+
+    /// <summary>
+    ///  This method is used for quote a text as a string argument of a javascript link
+    /// </summary>
+    private string jsParam(string text)
+    {
+        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(text).Replace("%", "\\u0025"));
     }
 
     private void IntDDlGroupMember()
@@ -333,11 +341,11 @@ public partial class Members_MemberDetail : System.Web.UI.Page
             if (lang == 2)
             {
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                           ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString();
+                           jsParam(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString());
                 e.Row.Cells[2].Text = " <a href=\"javascript:ChangStatusMember('" + KeyParam + "')\">เปลี่ยน</a>";
 
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString();
-                e.Row.Cells[5].Text = " <a href=\"javascript:ShowProfile('" + KeyParam + "')\">" + ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString() + "</a>";
+                e.Row.Cells[5].Text = " <a href=\"javascript:ShowProfile('" + KeyParam + "')\">" + HttpUtility.HtmlEncode(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString()) + "</a>";
                 
                
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
@@ -346,7 +354,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
                 if (ckPermission())
                 {
                     KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                               ((DataRowView)(e.Row.DataItem)).Row["MemberCode"].ToString();
+                               jsParam(((DataRowView)(e.Row.DataItem)).Row["MemberCode"].ToString());
                     e.Row.Cells[10].Text = " <a href=\"javascript:MergePoint('" + KeyParam + "')\">รวมแต้ม</a>";
 
                 }
@@ -354,17 +362,17 @@ public partial class Members_MemberDetail : System.Web.UI.Page
                 e.Row.Cells[11].Text = " <a href=\"javascript:EditProfile('" + KeyParam + "')\">แก้ไข</a>";
 
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                           ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString();
+                           jsParam(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString());
                 e.Row.Cells[12].Text = " <a href=\"javascript:DeleteProfile('" + KeyParam + "')\">ลบ</a>";
             }
             else
             {
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                           ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString();
+                           jsParam(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString());
                 e.Row.Cells[2].Text = " <a href=\"javascript:ChangStatusMember('" + KeyParam + "')\">Change</a>";
 
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString();
-                e.Row.Cells[5].Text = " <a href=\"javascript:ShowProfile('"+KeyParam+"')\">" + ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString() + "</a>";
+                e.Row.Cells[5].Text = " <a href=\"javascript:ShowProfile('"+KeyParam+"')\">" + HttpUtility.HtmlEncode(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString()) + "</a>";
                
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
                            ((DataRowView)(e.Row.DataItem)).Row["MemberGroupID"].ToString();
@@ -372,14 +380,14 @@ public partial class Members_MemberDetail : System.Web.UI.Page
                 if (ckPermission())
                 {
                     KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                               ((DataRowView)(e.Row.DataItem)).Row["MemberCode"].ToString();
+                               jsParam(((DataRowView)(e.Row.DataItem)).Row["MemberCode"].ToString());
                     e.Row.Cells[10].Text = " <a href=\"javascript:MergePoint('" + KeyParam + "')\">Merge</a>";
                 }
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString();
                 e.Row.Cells[11].Text = " <a href=\"javascript:EditProfile('" + KeyParam + "')\">Edit</a>";
 
                 KeyParam = ((DataRowView)(e.Row.DataItem)).Row["MemberID"].ToString() + "','" +
-                           ((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString();
+                           jsParam(((DataRowView)(e.Row.DataItem)).Row["NameMember"].ToString());
                 e.Row.Cells[12].Text = " <a href=\"javascript:DeleteProfile('" + KeyParam + "')\">Delete</a>";
             }
         }
@@ -387,7 +395,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
     protected void gvMember_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         gvMember.PageIndex = e.NewPageIndex;
-        DetectCondition();
+        cbListStatus_SelectedIndexChanged(sender, e);
     }
 
     /// <summary>
