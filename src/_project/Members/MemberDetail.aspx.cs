@@ -28,15 +28,15 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         
         if (!IsPostBack)
         {
-            IntDDlGroupMember();
+            InitDdlGroupMember();
             createCBListStatus();
             if (Request.QueryString["DeleteID"] != null)
             {
-                ChengStatusDelete(Request.QueryString["DeleteID"].ToString());
+                ChangeStatusDelete(Request.QueryString["DeleteID"].ToString());
             }
             if (Request.QueryString["EditStatus"] != null)
             {
-                ChengStatusActivate(Request.QueryString["EditStatus"].ToString());
+                ChangeStatusActivate(Request.QueryString["EditStatus"].ToString());
             }
 
             ViewState["option"] = "";
@@ -101,21 +101,21 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         }
     }
 
-    public void ChengStatusActivate(string MemID)
+    public void ChangeStatusActivate(string MemID)
     {
         string strSQL = "select Activated  from members  \r\n";
         strSQL  = strSQL + " where Deleted = 0 and MemberID = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(MemID) + "'";
 
-        int chengValue = 0;
+        int changeValue = 0;
         DataTable dt = objDB.List(strSQL, objConn);
         int lang = Convert.ToInt32(Session["LangID"]);
 
         if (dt.Rows[0]["Activated"].ToString() == "0")
         {
-            chengValue = 1;
+            changeValue = 1;
         }
 
-        strSQL = "update members set Activated = " + chengValue + " ,UpdateDate = Now" +
+        strSQL = "update members set Activated = " + changeValue + " ,UpdateDate = Now" +
             "() ,updateBy = "+Session["StaffID"]+" \r\n";
         strSQL = strSQL + " where Deleted = 0 and MemberID = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(MemID) + "'";
 
@@ -137,7 +137,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
     }
 
 
-    public void ChengStatusDelete(string MemID)
+    public void ChangeStatusDelete(string MemID)
     {
         string strSQL = "update members set Deleted = 1  ,UpdateDate = Now" +
             "() ,updateBy = "+Session["StaffID"]+" \r\n";
@@ -200,7 +200,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(text).Replace("%", "\\u0025"));
     }
 
-    private void IntDDlGroupMember()
+    private void InitDdlGroupMember()
     {
         int lang = Convert.ToInt32(Session["LangID"]);
         DdlMemberGroup.DataSource = objDB.List("select MemberGroupID,MemberGroupName from Membergroup where deleted = 0 order by membergroupname",objConn);
