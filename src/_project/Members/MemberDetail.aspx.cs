@@ -115,8 +115,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
             changeValue = 1;
         }
 
-        strSQL = "update members set Activated = " + changeValue + " ,UpdateDate = Now" +
-            "() ,updateBy = "+Session["StaffID"]+" \r\n";
+        strSQL = "update members set Activated = " + changeValue + " ,UpdateDate = Now() ,updateBy = "+Session["StaffID"]+" \r\n";
         strSQL = strSQL + " where Deleted = 0 and MemberID = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(MemID) + "'";
 
         try
@@ -139,8 +138,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
 
     public void ChangeStatusDelete(string MemID)
     {
-        string strSQL = "update members set Deleted = 1  ,UpdateDate = Now" +
-            "() ,updateBy = "+Session["StaffID"]+" \r\n";
+        string strSQL = "update members set Deleted = 1  ,UpdateDate = Now() ,updateBy = "+Session["StaffID"]+" \r\n";
         strSQL = strSQL + " where MemberID = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(MemID) + "'";
         objDB.sqlExecute(strSQL,objConn);
     }
@@ -155,7 +153,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         }
         if (!ckDataEmty(Request.Form["txtMemberCode"]))
         {
-            option = option + " and t1.MemberCode like '%" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request.Form["txtMembercode"].ToString().Trim()) + "%'";
+            option = option + " and t1.MemberCode like '%" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request.Form["txtMemberCode"].ToString().Trim()) + "%'";
         }
         if (!ckDataEmty(Request.Form["txtMemberName"]))
         {
@@ -461,7 +459,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
         }
         if (!ckDataEmty(Request.Form["txtMemberCode"]))
         {
-            option = option + " and t1.MemberCode like '%" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request.Form["txtMembercode"].ToString().Trim()) + "%'";
+            option = option + " and t1.MemberCode like '%" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request.Form["txtMemberCode"].ToString().Trim()) + "%'";
         }
         if (!ckDataEmty(Request.Form["txtMemberName"]))
         {
