@@ -47,7 +47,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
     }
 
     /// <summary>
-    /// This mothod use to set theme oF this form
+    /// This method is used to set the theme of this form
     /// </summary>
     protected void setTheme(int lang)
     {
@@ -178,7 +178,7 @@ public partial class Members_MemberDetail : System.Web.UI.Page
     }
 
     /// <summary>
-    ///  This method is used for check that this object is null or balnk
+    ///  This method is used for check that this object is null or blank
     /// </summary>
     private bool ckDataEmty(object objtxt)
     {
