@@ -19,8 +19,8 @@ trap exit INT TERM
 until $DB -e "select 1" >/dev/null 2>&1; do kill -0 $PIDS; sleep 1; done
 $DB -e "create database if not exists pos; create user if not exists pos@'127.0.0.1' identified by 'pos';
   grant all on pos.* to pos@'127.0.0.1';"
-$DB pos < src/_project/App_Data/schema.sql
-fastcgi-mono-server4 /applications=/:$ROOT/src/_project/ /socket=tcp:127.0.0.1:9000 >$RUN/fastcgi.log 2>&1 & PIDS="$PIDS $!"
+$DB pos < src/App_Data/schema.sql
+fastcgi-mono-server4 /applications=/:$ROOT/src/ /socket=tcp:127.0.0.1:9000 >$RUN/fastcgi.log 2>&1 & PIDS="$PIDS $!"
 nginx -p $RUN -c $ROOT/nginx.conf -g "daemon off;" & PIDS="$PIDS $!"
 while [[ $(curl -s -o /dev/null -w "%{http_code}" $PAGE) =~ 000|502 ]]; do sleep 1; done
 if [ "$1" = test ]; then
